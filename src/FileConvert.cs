@@ -5,6 +5,7 @@ using System.Windows;
 using Aspose.Words;
 using Aspose.Words.Saving;
 using O2S.Components.PDFRender4NET;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace FileConvert
 {
