@@ -9,12 +9,13 @@ namespace O2S.Components.PDFRender4NET
     public class PDFFile : IDisposable
     {
         private readonly string file;
-        private readonly string folder = Tools.NewFolder();
+        private readonly string folder;
 
         private PDFFile(string file)
         {
             this.file = file;
             PageCount = Tools.PageCount(file);
+            folder = Tools.NewFolder();
         }
 
         public int PageCount { get; private set; }
