@@ -87,6 +87,7 @@ namespace FileConvert
                 string saveFile = imageFolder + string.Format("{0}_page{1}.jpg", fileName, i.ToString());
                 System.Drawing.Bitmap bmp = pdfFile.GetPageImage(i, 560);
                 bmp.Save(saveFile, System.Drawing.Imaging.ImageFormat.Jpeg);
+                bmp.Dispose();
                 // Backslashes become forward slashes so every returned path uses one separator,
                 // e.g. "C:\app/images/pdf/a_page0.jpg" becomes "C:/app/images/pdf/a_page0.jpg".
                 saveFile = saveFile.Replace("\\", "/");
@@ -116,14 +117,32 @@ namespace FileConvert
                 Directory.CreateDirectory(imageFolder);
             }
             PowerPoint.Application appPPT = new PowerPoint.Application();
-            PowerPoint.Presentation presentation = appPPT.Presentations.Open(file, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse);
+            PowerPoint.Presentation presentation;
+            try
+            {
+                presentation = appPPT.Presentations.Open(file, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse);
+            }
+            catch
+            {
+                appPPT.Quit();
+                throw;
+            }
             int i = 0;
             var imagePath = "";
             foreach (PowerPoint.Slide slide in presentation.Slides)
             {
                 string saveFile = imageFolder + string.Format("{0}_page{1}.png", fileName, i.ToString());
                 // Passing 0 for width and height leaves the export size to PowerPoint.
-                slide.Export(saveFile, "png", 0, 0);
+                try
+                {
+                    slide.Export(saveFile, "png", 0, 0);
+                }
+                catch
+                {
+                    presentation.Close();
+                    appPPT.Quit();
+                    throw;
+                }
                 i++;
                 saveFile = saveFile.Replace("\\", "/");
                 if (imagePath == "")

@@ -1,6 +1,4 @@
 // Stand-in for WPF's System.Windows.MessageBox, which Mono lacks: the caption and the text go to standard error.
-using System;
-
 namespace System.Windows
 {
     public static class MessageBox

@@ -14,7 +14,7 @@ namespace FileConvert.Tests
         private static readonly byte[] Jpeg = { 0xFF, 0xD8 };
         private static readonly byte[] Png = { 0x89, 0x50 };
 
-        // Writes notes.txt, a two-page text, and has LibreOffice convert in the current folder.
+        // Writes notes.txt, two pages, and has LibreOffice convert it.
         private static void Soffice(string arguments)
         {
             File.WriteAllLines("notes.txt", Enumerable.Range(1, 100).Select(i => "Line " + i));
@@ -58,6 +58,9 @@ namespace FileConvert.Tests
         {
             Assert.Equal("", await new FileConvert().convert("notes.txt"));
             Assert.Equal("", await new FileConvert().convert("missing.pdf"));
+            int folders = Directory.GetDirectories(Path.GetTempPath()).Length;
+            Assert.Equal("", await new FileConvert().convert("missing.pptx"));
+            Assert.Equal(folders, Directory.GetDirectories(Path.GetTempPath()).Length);
         }
 
         [Fact]
