@@ -47,7 +47,7 @@ namespace FileConvert
             }
             else if (file.EndsWith(".doc") || file.EndsWith(".docx"))
             {
-                return wold2Image(file);
+                return word2Image(file);
             }
             else
             {
@@ -163,7 +163,7 @@ namespace FileConvert
             return imagePath;
         }
 
-        private string wold2Image(string file)
+        private string word2Image(string file)
         {
             string fileName = Path.GetFileNameWithoutExtension(file);
             string basePath = Environment.CurrentDirectory;
