@@ -21,8 +21,7 @@ namespace FileConvert
             {
                 // Runs the conversion on a worker thread; any exception, including an unsupported
                 // type, comes back here, shows a dialog and yields "".
-                var res = await Task.Run(() => { return doConvert(file); });
-                return res;
+                return await Task.Run(() => { return doConvert(file); });
             }
             catch (Exception e)
             {
